@@ -9,6 +9,9 @@ namespace Samples
     [Serializable]
     public partial class SampleMoreComplexClass : SSOConfigItem
     {
+        private List<string> stringList;
+        private Hashtable ht;
+
         public SampleMoreComplexClass(string ApplicationName)
         {
             stringList = new List<string>();

@@ -6,6 +6,9 @@ namespace Samples
     /// </summary>
     public class SampleTracingData : SSOBaseFunctionality.SSOConfigItem
     {
+        private string logFileName;
+        private int traceLevel;
+
 		public SampleTracingData(string ApplicationName)
         {
             this.SSO_ApplicationSettingName = ApplicationName;
