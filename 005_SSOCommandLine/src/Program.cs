@@ -246,7 +246,7 @@ namespace SSOCommandLine
                             }
                             else
                             {
-                                if (Item.LastKnownException() == SSOErrorTypes.SSON_Error_ApplicationDoesNotExist)
+                                if (Item.LastKnownException() == SSOErrorTypes.ApplicationDoesNotExist)
                                 {
                                     Console.WriteLine("    Application did not exist.");
                                     returnValue = 0;
