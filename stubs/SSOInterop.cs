@@ -92,13 +92,7 @@ namespace Microsoft.EnterpriseSingleSignOn.Interop
             {
                 throw new COMException(string.Format("The application {0} already exists.", applicationName), ApplicationStore.ApplicationExists);
             }
-            store.Write(new XElement("application",
-                new XAttribute("name", applicationName),
-                new XAttribute("description", description ?? string.Empty),
-                new XAttribute("contact", contactInfo ?? string.Empty),
-                new XAttribute("users", userGroupName ?? string.Empty),
-                new XAttribute("admins", adminGroupName ?? string.Empty),
-                new XAttribute("flags", flags)));
+            store.Write(new XElement("application", new XAttribute("name", applicationName)));
         }
 
         public void CreateFieldInfo(string applicationName, string label, int flags)
@@ -110,10 +104,8 @@ namespace Microsoft.EnterpriseSingleSignOn.Interop
 
         public void UpdateApplication(string applicationName, string description, string contactInfo, string userGroupName, string adminGroupName, int flags, int flagsMask)
         {
-            XElement application = store.Read(applicationName);
-            int current = (int)application.Attribute("flags");
-            application.SetAttributeValue("flags", (current & ~flagsMask) | (flags & flagsMask));
-            store.Write(application);
+            // Nothing reads the application's settings back, so an update only needs the application.
+            store.Read(applicationName);
         }
 
         public void DeleteApplication(string applicationName)
