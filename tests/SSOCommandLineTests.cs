@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using Samples;
 using SSOBaseFunctionality;
 using SSOCommandLine;
@@ -120,6 +123,21 @@ namespace Security.Tests
             SaveComplex();
             Assert.Equal(0, Run("BP:Complex"));
             Assert.Contains("Property Name :SSO_ApplicationSettingName, Property value :Complex", output);
+        }
+
+        [Fact]
+        public void BinaryDataOfOtherTypesIsNotBuilt()
+        {
+            List<SSOConfigItemProperty> data = new List<SSOConfigItemProperty>();
+            data.Add(new SSOConfigItemProperty { PropertyName = "Value", PropertyValue = new Version(1, 0) });
+            MemoryStream stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, data);
+            File.WriteAllText("Other.binSSO", Convert.ToBase64String(stream.ToArray()));
+            Assert.Equal(0, Run("BI:Other.binSSO"));
+
+            TargetInvocationException printing = Assert.Throws<TargetInvocationException>(() => Run("BP:Other"));
+            Assert.IsType<SerializationException>(printing.InnerException);
+            Assert.Throws<SerializationException>(() => new SampleMoreComplexClass().Load("Other"));
         }
 
         [Fact]

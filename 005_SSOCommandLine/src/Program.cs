@@ -318,6 +318,7 @@ namespace SSOCommandLine
                             {
                                 List<SSOConfigItemProperty> XMLDocument2 = new List<SSOConfigItemProperty>();
                                 BinaryFormatter SSOPropertiesCollection = new BinaryFormatter();
+                                SSOPropertiesCollection.Binder = new SSOPropertyBinder();
                                 MemoryStream memStream = new MemoryStream(Convert.FromBase64String(Configuration));
                                 memStream.Position = 0;
                                 XMLDocument2 = (List<SSOConfigItemProperty>)SSOPropertiesCollection.Deserialize(memStream);

@@ -308,6 +308,7 @@ namespace SSOBaseFunctionality
             else
             {
                 System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                formatter.Binder = new SSOPropertyBinder(Array.ConvertAll(this.GetType().GetProperties(), p => p.PropertyType));
                 MemoryStream memStream = new MemoryStream(Convert.FromBase64String(pXmlizedString));
                 memStream.Position = 0;
                 data = (List<SSOConfigItemProperty>)formatter.Deserialize(memStream);
