@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Microsoft.Win32;
 using Samples;
 using SSOBaseFunctionality;
@@ -59,6 +60,48 @@ namespace Security.Tests
             using (RegistryKey key = SettingsKey(false))
             {
                 Assert.NotEqual(before, key.GetValue("CacheGuid"));
+            }
+        }
+
+        [Fact]
+        public void ThreadsWritingAtOnceKeepEveryItem()
+        {
+            SSOConfigCache.ConfigCache standalone = SSOConfigCache.ConfigCache.Instance;
+            Exception failure = null;
+            Thread[] writers = new Thread[4];
+            for (int t = 0; t < writers.Length; t++)
+            {
+                string prefix = "Writer " + t + ":";
+                writers[t] = new Thread(() =>
+                {
+                    try
+                    {
+                        for (int i = 0; i < 10000; i++)
+                        {
+                            standalone.AddItemToCache(new SSOConfigCache.CachedItem { ApplicationName = prefix + i });
+                            standalone.DeleteCachedItem(prefix + (i - 1));
+                            ConfigCache.Instance.AddItemToCache(new CachedItem { ApplicationName = prefix + i });
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        failure = ex;
+                    }
+                });
+                writers[t].IsBackground = true;
+                writers[t].Start();
+            }
+            foreach (Thread writer in writers)
+            {
+                Assert.True(writer.Join(TimeSpan.FromSeconds(30)), "A writer hangs in the cache.");
+            }
+            Assert.Null(failure);
+            for (int t = 0; t < writers.Length; t++)
+            {
+                Assert.NotNull(standalone.GetCachedItem("Writer " + t + ":9999"));
+                Assert.Null(standalone.GetCachedItem("Writer " + t + ":9998"));
+                Assert.NotNull(ConfigCache.Instance.GetCachedItem("Writer " + t + ":0"));
+                Assert.NotNull(ConfigCache.Instance.GetCachedItem("Writer " + t + ":9999"));
             }
         }
 

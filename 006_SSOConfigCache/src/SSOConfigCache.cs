@@ -45,7 +45,8 @@ namespace SSOConfigCache
 		public void           DeleteCachedItem(string KeyName) 
 		{
 			// Does nothing when the name is absent.
-			cacheItems.Remove(KeyName);
+			lock(syncRoot)
+				cacheItems.Remove(KeyName);
 		}
 
 		public void AddItemToCache(CachedItem item) 
@@ -53,7 +54,8 @@ namespace SSOConfigCache
 			
 			// Throws if an item with the same ApplicationName is already stored, or if the name is
 			// null.
-			cacheItems.Add(item.ApplicationName, item);
+			lock(syncRoot)
+				cacheItems.Add(item.ApplicationName, item);
 		
 		}
 	}

@@ -82,7 +82,8 @@ namespace SSOBaseFunctionality
 
 		public void DeleteCachedItem(String KeyName)
 		{
-			cacheItems.Remove(KeyName);
+			lock(syncRoot)
+				cacheItems.Remove(KeyName);
 			// Removing one item still flushes everything and rotates the marker, so other
 			// processes drop their copies as well.
 			ClearCache();
@@ -91,7 +92,8 @@ namespace SSOBaseFunctionality
 		public void AddItemToCache(CachedItem item)
 		{
 			// Keyed by ApplicationName; adding an existing name throws.
-			cacheItems.Add(item.ApplicationName, item);
+			lock(syncRoot)
+				cacheItems.Add(item.ApplicationName, item);
 		}
 
 		public void ClearCache()
