@@ -119,7 +119,7 @@ namespace SSOCommandLine
                         break;
                     case Action.BinaryImport:
                         {
-                            String ApplicationNameToRequest = targetName.Substring(0, targetName.LastIndexOf("."));
+                            String ApplicationNameToRequest = Path.GetFileNameWithoutExtension(targetName);
                             String BinData = Helpers.ReadStringFromFile(targetName);
                             SSOComplexCommandlineItem Item = new SSOComplexCommandlineItem(ApplicationNameToRequest);
                             Console.WriteLine("    Creating application.");
@@ -172,16 +172,16 @@ namespace SSOCommandLine
                     case Action.Export:
                         {
                             String FileName = targetName + ".xml";
-                            if (File.Exists(FileName))
-                            {
-                                Console.WriteLine("    Overwriting existing file.");
-                                File.Delete(FileName);
-                            }
                             Console.WriteLine("    Retrieving Configuration information.");
                             SSOCommandlineItem Item = new SSOCommandlineItem(targetName);
                             String Configuration = Item.LoadConfiguration();
                             if (Configuration != null)
                             {
+                                if (File.Exists(FileName))
+                                {
+                                    Console.WriteLine("    Overwriting existing file.");
+                                    File.Delete(FileName);
+                                }
                                 Console.WriteLine("    Saving configuration information to XML file.");
                                 Helpers.SaveStringToFile(FileName, Configuration);
                                 Console.WriteLine("    Saving configuration finished.");
@@ -205,16 +205,16 @@ namespace SSOCommandLine
                     case Action.BinaryExport:
                         {
                             String FileName = targetName + ".binSSO";
-                            if (File.Exists(FileName))
-                            {
-                                Console.WriteLine("    Overwriting existing file.");
-                                File.Delete(FileName);
-                            }
                             Console.WriteLine("    Retrieving Configuration information.");
                             SSOComplexCommandlineItem Item = new SSOComplexCommandlineItem(targetName);
                             String Configuration = Item.LoadConfiguration();
                             if (Configuration != null)
                             {
+                                if (File.Exists(FileName))
+                                {
+                                    Console.WriteLine("    Overwriting existing file.");
+                                    File.Delete(FileName);
+                                }
                                 Console.WriteLine("    Saving configuration information to Binary file.");
                                 Helpers.SaveStringToFile(FileName, Configuration);
                                 Console.WriteLine("    Saving configuration finished.");
