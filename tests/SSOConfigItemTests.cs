@@ -38,6 +38,13 @@ namespace Security.Tests
             SampleTracingData missing = new SampleTracingData();
             Assert.False(missing.Load("Never created"));
             Assert.Equal(SSOErrorTypes.ApplicationDoesNotExist, missing.LastKnownException());
+
+            SampleTracingData deleted = new SampleTracingData("Deleted");
+            deleted.CreateApplication(true);
+            deleted.Save(true);
+            Assert.True(deleted.DeleteApplication());
+            Assert.False(deleted.Load());
+            Assert.Equal(SSOErrorTypes.ApplicationDoesNotExist, deleted.LastKnownException());
         }
 
         [Fact]

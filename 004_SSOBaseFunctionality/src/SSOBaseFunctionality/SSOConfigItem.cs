@@ -429,6 +429,7 @@ namespace SSOBaseFunctionality
             {
                 Microsoft.EnterpriseSingleSignOn.Interop.ISSOConfigStore ssoConfigStore = (Microsoft.EnterpriseSingleSignOn.Interop.ISSOConfigStore)new Microsoft.EnterpriseSingleSignOn.Interop.SSOConfigStore();
                 ssoConfigStore.DeleteConfigInfo(SSO_ApplicationSettingName, identifier);                
+                sso_Cache.DeleteCachedItem(sso_applicationSettingName);
                 TraceManager.SmartTrace.TraceInfo("Step 1. Deleting configuration item completed.");
             }
             catch (System.Runtime.InteropServices.COMException comException)
