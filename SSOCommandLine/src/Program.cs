@@ -40,16 +40,14 @@ namespace SSOCommandLine
                                 XmlDocument XMLDocument = new XmlDocument();
                                 XMLDocument.XmlResolver = null;
                                 XMLDocument.Load(targetName);
-                                List<SSOConfigItemProperty> XMLDocument2 = new List<SSOConfigItemProperty>();
-                                XmlSerializer SSOPropertiesCollection = new XmlSerializer(typeof(List<SSOConfigItemProperty>));
+                                XmlSerializer serializer = new XmlSerializer(typeof(List<SSOConfigItemProperty>));
                                 MemoryStream memStream = new MemoryStream(Helpers.StringToUTF8ByteArray(XMLDocument.InnerXml));
-                                XmlTextWriter xmlEncoder = new XmlTextWriter(memStream, Encoding.UTF8);
-                                XMLDocument2 = (List<SSOConfigItemProperty>)SSOPropertiesCollection.Deserialize(memStream);
-                                foreach (SSOConfigItemProperty os in XMLDocument2)
+                                List<SSOConfigItemProperty> properties = (List<SSOConfigItemProperty>)serializer.Deserialize(memStream);
+                                foreach (SSOConfigItemProperty property in properties)
                                 {
-                                    if (os.PropertyName == "SSO_ApplicationSettingName")
+                                    if (property.PropertyName == "SSO_ApplicationSettingName")
                                     {
-                                        ApplicationNameToRequest = (String)os.PropertyValue;
+                                        ApplicationNameToRequest = (String)property.PropertyValue;
                                         Console.WriteLine("    Application name set to " + ApplicationNameToRequest + ".");
                                         break;
                                     }
@@ -274,21 +272,19 @@ namespace SSOCommandLine
                             String Configuration = Item.LoadConfiguration();
                             if (Configuration != null)
                             {
-                                List<SSOConfigItemProperty> XMLDocument2 = new List<SSOConfigItemProperty>();
-                                XmlSerializer SSOPropertiesCollection = new XmlSerializer(typeof(List<SSOConfigItemProperty>));
+                                XmlSerializer serializer = new XmlSerializer(typeof(List<SSOConfigItemProperty>));
                                 MemoryStream memStream = new MemoryStream(Helpers.StringToUTF8ByteArray(Configuration));
-                                XmlTextWriter xmlEncoder = new XmlTextWriter(memStream, Encoding.UTF8);
-                                XMLDocument2 = (List<SSOConfigItemProperty>)SSOPropertiesCollection.Deserialize(memStream);
+                                List<SSOConfigItemProperty> properties = (List<SSOConfigItemProperty>)serializer.Deserialize(memStream);
                                 Console.WriteLine("    -------------------------------------------------");
-                                foreach (SSOConfigItemProperty os in XMLDocument2)
+                                foreach (SSOConfigItemProperty property in properties)
                                 {
                                     try
                                     {
-                                        Console.WriteLine(String.Format("    Property Name :{0}, Property value :{1}", os.PropertyName, os.PropertyValue.ToString()));
+                                        Console.WriteLine(String.Format("    Property Name :{0}, Property value :{1}", property.PropertyName, property.PropertyValue.ToString()));
                                     }
                                     catch (Exception ex)
                                     {
-                                        Console.WriteLine("    Error printing property Name :{0}, error was {1}.", os.PropertyName, ex.Message);
+                                        Console.WriteLine("    Error printing property Name :{0}, error was {1}.", property.PropertyName, ex.Message);
                                     }
                                 }
                                 Console.WriteLine("    -------------------------------------------------");
@@ -316,22 +312,21 @@ namespace SSOCommandLine
                             String Configuration = Item.LoadConfiguration();
                             if (Configuration != null)
                             {
-                                List<SSOConfigItemProperty> XMLDocument2 = new List<SSOConfigItemProperty>();
-                                BinaryFormatter SSOPropertiesCollection = new BinaryFormatter();
-                                SSOPropertiesCollection.Binder = new SSOPropertyBinder();
+                                BinaryFormatter formatter = new BinaryFormatter();
+                                formatter.Binder = new SSOPropertyBinder();
                                 MemoryStream memStream = new MemoryStream(Convert.FromBase64String(Configuration));
                                 memStream.Position = 0;
-                                XMLDocument2 = (List<SSOConfigItemProperty>)SSOPropertiesCollection.Deserialize(memStream);
+                                List<SSOConfigItemProperty> properties = (List<SSOConfigItemProperty>)formatter.Deserialize(memStream);
                                 Console.WriteLine("    -------------------------------------------------");
-                                foreach (SSOConfigItemProperty os in XMLDocument2)
+                                foreach (SSOConfigItemProperty property in properties)
                                 {
                                     try
                                     {
-                                        Console.WriteLine(String.Format("    Property Name :{0}, Property value :{1}", os.PropertyName, os.PropertyValue.ToString()));
+                                        Console.WriteLine(String.Format("    Property Name :{0}, Property value :{1}", property.PropertyName, property.PropertyValue.ToString()));
                                     }
                                     catch (Exception ex)
                                     {
-                                        Console.WriteLine("    Error printing property Name :{0}, error was {1}.", os.PropertyName, ex.Message);
+                                        Console.WriteLine("    Error printing property Name :{0}, error was {1}.", property.PropertyName, ex.Message);
                                     }
                                 }
                                 Console.WriteLine("    -------------------------------------------------");
