@@ -149,7 +149,7 @@ namespace SSOBaseFunctionality
             TraceManager.SmartTrace.TraceInfo("Enabeling ApplicationName {0}.", SSO_ApplicationSettingName);
             try
             {
-                Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin ssoAdmin = (Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin)new Microsoft.EnterpriseSingleSignOn.Interop.SSOAdmin();
+                Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin ssoAdmin = new Microsoft.EnterpriseSingleSignOn.Interop.SSOAdmin();
                 ssoAdmin.UpdateApplication(SSO_ApplicationSettingName, null, null, null, null, 2, 2);
                 return true;
             }
@@ -173,7 +173,7 @@ namespace SSOBaseFunctionality
         private static bool createField(string applicationName, string PropertyName, ref SSOException ExceptionData)
         {
             TraceManager.SmartTrace.TraceIn(applicationName, PropertyName, ExceptionData);
-            Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin ssoAdmin = (Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin)new Microsoft.EnterpriseSingleSignOn.Interop.SSOAdmin();
+            Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin ssoAdmin = new Microsoft.EnterpriseSingleSignOn.Interop.SSOAdmin();
             int fieldType = 0;
             try
             {
@@ -207,7 +207,7 @@ namespace SSOBaseFunctionality
 
             int groupMappingFlags = 2;
 
-            Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin ssoAdmin = (Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin)new Microsoft.EnterpriseSingleSignOn.Interop.SSOAdmin();
+            Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin ssoAdmin = new Microsoft.EnterpriseSingleSignOn.Interop.SSOAdmin();
             try
             {
                 ssoAdmin.CreateApplication(applicationName, applicationDescription, contactInformation, userAccountName, adminAccountName, maskFlags, groupMappingFlags);
@@ -241,8 +241,7 @@ namespace SSOBaseFunctionality
                 PropertyInfo[] properties = this.GetType().GetProperties();
                 foreach (PropertyInfo pInfo in properties)
                 {
-                    object pValue = string.Empty;
-                    pValue = pInfo.GetValue(this, null);
+                    object pValue = pInfo.GetValue(this, null);
                     SSOConfigItemProperty pData = new SSOConfigItemProperty();
                     pData.PropertyName = pInfo.Name;
                     pData.PropertyValue = pValue;
@@ -251,22 +250,16 @@ namespace SSOBaseFunctionality
 
                 if (SSO_UseXmlSerialization)
                 {
-                    string text = null;
                     MemoryStream memStream = new MemoryStream();
 
                     System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(List<SSOConfigItemProperty>));
                     System.Xml.XmlTextWriter writer = new System.Xml.XmlTextWriter(memStream, System.Text.Encoding.UTF8);
 
                     serializer.Serialize(writer, data);
-                    // The writer is not flushed before the buffer is read, so the stream is read
-                    // back through the writer's BaseStream.
-                    memStream = ((System.IO.MemoryStream)(writer.BaseStream));
-                    text = Helpers.UTF8ByteArrayToString(memStream.ToArray());
-                    return text;
+                    return Helpers.UTF8ByteArrayToString(memStream.ToArray());
                 }
                 else
                 {
-                    string text = null;
                     MemoryStream memStream = new MemoryStream();
 
                     System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
@@ -274,8 +267,7 @@ namespace SSOBaseFunctionality
                     memStream.Position = 0;
                     // Binary output is Base64 encoded so it can be stored as a string value in the
                     // property bag.
-                    text = Convert.ToBase64String(memStream.ToArray());
-                    return text;
+                    return Convert.ToBase64String(memStream.ToArray());
                 }
 
             }
@@ -292,24 +284,24 @@ namespace SSOBaseFunctionality
         /// Reverses SerializeObject. Exceptions while parsing the payload are not caught here and
         /// reach the caller of Load.
         /// </summary>
-        private bool DeserializeObject(string pXmlizedString)
+        private bool DeserializeObject(string payload)
         {
             TraceManager.SmartTrace.TraceInfo("De-Serializing Object for application {0}", SSO_ApplicationSettingName);
 
-            List<SSOConfigItemProperty> data = new List<SSOConfigItemProperty>();
+            List<SSOConfigItemProperty> data;
 
 
             if (SSO_UseXmlSerialization)
             {
                 System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(List<SSOConfigItemProperty>));
-                MemoryStream memStream = new MemoryStream(Helpers.StringToUTF8ByteArray(pXmlizedString));
+                MemoryStream memStream = new MemoryStream(Helpers.StringToUTF8ByteArray(payload));
                 data = (List<SSOConfigItemProperty>)serializer.Deserialize(memStream);
             }
             else
             {
                 System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 formatter.Binder = new SSOPropertyBinder(Array.ConvertAll(this.GetType().GetProperties(), p => p.PropertyType));
-                MemoryStream memStream = new MemoryStream(Convert.FromBase64String(pXmlizedString));
+                MemoryStream memStream = new MemoryStream(Convert.FromBase64String(payload));
                 memStream.Position = 0;
                 data = (List<SSOConfigItemProperty>)formatter.Deserialize(memStream);
             }
@@ -427,7 +419,7 @@ namespace SSOBaseFunctionality
             TraceManager.SmartTrace.TraceInfo("Was called for applicationname {0}.", SSO_ApplicationSettingName);
             try
             {
-                Microsoft.EnterpriseSingleSignOn.Interop.ISSOConfigStore ssoConfigStore = (Microsoft.EnterpriseSingleSignOn.Interop.ISSOConfigStore)new Microsoft.EnterpriseSingleSignOn.Interop.SSOConfigStore();
+                Microsoft.EnterpriseSingleSignOn.Interop.ISSOConfigStore ssoConfigStore = new Microsoft.EnterpriseSingleSignOn.Interop.SSOConfigStore();
                 ssoConfigStore.DeleteConfigInfo(SSO_ApplicationSettingName, identifier);                
                 sso_Cache.DeleteCachedItem(sso_applicationSettingName);
                 TraceManager.SmartTrace.TraceInfo("Step 1. Deleting configuration item completed.");
@@ -444,7 +436,7 @@ namespace SSOBaseFunctionality
             }
             try
             {
-                Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin ssoAdmin = (Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin)new Microsoft.EnterpriseSingleSignOn.Interop.SSOAdmin();
+                Microsoft.EnterpriseSingleSignOn.Interop.ISSOAdmin ssoAdmin = new Microsoft.EnterpriseSingleSignOn.Interop.SSOAdmin();
                 ssoAdmin.DeleteApplication(SSO_ApplicationSettingName);
                 TraceManager.SmartTrace.TraceInfo("Step 2. Deleting Application completed.");
                 return true;
@@ -473,7 +465,7 @@ namespace SSOBaseFunctionality
                 SSOPropertyBag ssoPropertyBag = new SSOPropertyBag();
 
                 // Get information from SSO
-                Microsoft.EnterpriseSingleSignOn.Interop.ISSOConfigStore ssoConfigStore = (Microsoft.EnterpriseSingleSignOn.Interop.ISSOConfigStore)new Microsoft.EnterpriseSingleSignOn.Interop.SSOConfigStore();
+                Microsoft.EnterpriseSingleSignOn.Interop.ISSOConfigStore ssoConfigStore = new Microsoft.EnterpriseSingleSignOn.Interop.SSOConfigStore();
                 try
                 {
                     // Token 0 is passed as the read token for GetConfigInfo.
@@ -520,12 +512,11 @@ namespace SSOBaseFunctionality
             SSOPropertyBag ssoPropertyBag = new SSOPropertyBag();
 
             //Put data in properties bag
-            object val = null;
-            val = Payload;
+            object val = Payload;
             ssoPropertyBag.Write("ConfigData", ref val);
 
             // Send info to SSO
-            Microsoft.EnterpriseSingleSignOn.Interop.ISSOConfigStore ssoConfigStore = (Microsoft.EnterpriseSingleSignOn.Interop.ISSOConfigStore)new Microsoft.EnterpriseSingleSignOn.Interop.SSOConfigStore();
+            Microsoft.EnterpriseSingleSignOn.Interop.ISSOConfigStore ssoConfigStore = new Microsoft.EnterpriseSingleSignOn.Interop.SSOConfigStore();
             try
             {
                 ssoConfigStore.SetConfigInfo(SSO_ApplicationSettingName, identifier, ssoPropertyBag);
@@ -635,10 +626,10 @@ namespace SSOBaseFunctionality
                 return false;
             }
 
-            string ConfigurationXMLPayload = LoadConfiguration();
-            if (ConfigurationXMLPayload != null)
+            string ConfigurationPayload = LoadConfiguration();
+            if (ConfigurationPayload != null)
             {
-                return DeserializeObject(ConfigurationXMLPayload);
+                return DeserializeObject(ConfigurationPayload);
             }
             return false;
         }
