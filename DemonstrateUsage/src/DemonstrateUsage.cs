@@ -35,15 +35,15 @@ namespace DemonstrateUsage {
                  // Start by creating the Alert settings
                  Console.WriteLine();
                  Console.WriteLine("Creating applications.");
-                 bool TestByUser = true;
+                 bool ThrowError = true;
 
-                 Connection.CreateApplication(TestByUser);
+                 Connection.CreateApplication(ThrowError);
                  Console.WriteLine(string.Format("Application ({0}) created.", Connection.SSO_ApplicationSettingName));
 
-                 Tracing.CreateApplication(TestByUser);
+                 Tracing.CreateApplication(ThrowError);
                  Console.WriteLine(string.Format("Application ({0}) created.", Tracing.SSO_ApplicationSettingName));
 
-                 Complex.CreateApplication(TestByUser);
+                 Complex.CreateApplication(ThrowError);
                  Console.WriteLine(string.Format("Application ({0}) created.", Complex.SSO_ApplicationSettingName));
 
                  Console.WriteLine();
@@ -51,13 +51,13 @@ namespace DemonstrateUsage {
                  // Save the new settings
                  Console.WriteLine();
 
-                 Connection.Save(TestByUser);
+                 Connection.Save(ThrowError);
                  Console.WriteLine(string.Format("Application ({0}) saved to SSO.", Connection.SSO_ApplicationSettingName));
 
-                 Tracing.Save(TestByUser);
+                 Tracing.Save(ThrowError);
                  Console.WriteLine(string.Format("Application ({0}) saved to SSO.", Tracing.SSO_ApplicationSettingName));
 
-                 Complex.Save(TestByUser);
+                 Complex.Save(ThrowError);
                  Console.WriteLine(string.Format("Application ({0}) saved to SSO.", Complex.SSO_ApplicationSettingName));
 
                  Console.WriteLine();
@@ -75,13 +75,13 @@ namespace DemonstrateUsage {
 
                  // Load goes by the name string rather than by the original object, so a value
                  // printed below comes from the store and not from memory.
-                 AlertConnection.Load(TheConnectionAlertApplicationName, TestByUser);
+                 AlertConnection.Load(TheConnectionAlertApplicationName, ThrowError);
                  Console.WriteLine(string.Format("Application ({0}) loaded from SSO.", TheConnectionAlertApplicationName));
 
-                 TracingData.Load(TheTracingApplicationName, TestByUser);
+                 TracingData.Load(TheTracingApplicationName, ThrowError);
                  Console.WriteLine(string.Format("Application ({0}) loaded from SSO.", TheTracingApplicationName));
 
-                 ComplexData.Load(TheComplexApplicationName, TestByUser);
+                 ComplexData.Load(TheComplexApplicationName, ThrowError);
                  Console.WriteLine(string.Format("Application ({0}) loaded from SSO.", TheComplexApplicationName));
 
                  Console.WriteLine();
