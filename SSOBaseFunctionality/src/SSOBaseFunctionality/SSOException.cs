@@ -13,7 +13,7 @@ namespace SSOBaseFunctionality
 	{
 		public string ErrorMessage
 		{
-			get {return base.Message.ToString();}
+			get {return base.Message;}
 		}
 		#region Properties
 		private string _HexErrorCode;
